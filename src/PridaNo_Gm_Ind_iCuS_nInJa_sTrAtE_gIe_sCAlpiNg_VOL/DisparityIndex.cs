@@ -54,3 +54,18 @@ namespace NinjaTrader.NinjaScript.Indicators
 		#endregion
 	}
 }
+
+#region NinjaScript generated code. Neither change nor remove.
+
+namespace NinjaTrader.NinjaScript.Indicators
+{
+	public partial class Indicator
+	{
+		public DisparityIndex DisparityIndex(int period)
+		{
+			return CacheIndicator(Input, i => i.Period == period, () => new DisparityIndex(){ Period = period });
+		}
+	}
+}
+
+#endregion

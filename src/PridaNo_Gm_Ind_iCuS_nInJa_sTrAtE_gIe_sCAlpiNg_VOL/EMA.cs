@@ -54,3 +54,18 @@ namespace NinjaTrader.NinjaScript.Indicators
 		#endregion
 	}
 }
+
+#region NinjaScript generated code. Neither change nor remove.
+
+namespace NinjaTrader.NinjaScript.Indicators
+{
+	public partial class Indicator
+	{
+		public EMA EMA(ISeries<double> input, int period)
+		{
+			return CacheIndicator(input, i => i.Period == period, () => new EMA(){ Period = period });
+		}
+	}
+}
+
+#endregion

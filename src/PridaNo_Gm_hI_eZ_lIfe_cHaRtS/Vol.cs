@@ -52,3 +52,18 @@ namespace NinjaTrader.NinjaScript.Indicators
 		}
 	}
 }
+
+#region NinjaScript generated code. Neither change nor remove.
+
+namespace NinjaTrader.NinjaScript.Indicators
+{
+	public partial class Indicator
+	{
+		public VOL VOL()
+		{
+			return CacheIndicator(Input, i => true, () => new VOL());
+		}
+	}
+}
+
+#endregion
