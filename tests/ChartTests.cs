@@ -1,0 +1,56 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.IO;
+using System.Linq;
+using NinjaTrader.Gui.Chart;
+using NinjaTrader.NinjaScript.DrawingTools;
+using NinjaTrader.NinjaScript.Indicators;
+using Xunit;
+
+public class ChartTests
+{
+	private static readonly string Sample = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bars.csv"));
+	private static readonly double[][] SampleBars = Sample.Trim().Split('\n').Skip(1).Select(l => l.Split(',').Skip(1).Select(double.Parse).ToArray()).ToArray();
+
+	// One-minute bars from 09:31, each row Open,High,Low,Close,Volume.
+	private static string Bars(params string[] rows)
+	{
+		return "Time,Open,High,Low,Close,Volume\n" + string.Concat(rows.Select((row, i) => "2026-01-05 09:" + (31 + i) + ":00," + row + "\n"));
+	}
+
+	private static Indicator Run(string name, string bars, out string output, params string[] settings)
+	{
+		var writer = new StringWriter();
+		Indicator indicator = Chart.Run(name, new StringReader(bars), writer, settings);
+		output = writer.ToString();
+		return indicator;
+	}
+
+	private static void AssertPlot(Indicator indicator, params double[] expected)
+	{
+		for (int i = 0; i < expected.Length; i++)
+			Assert.Equal(expected[i], indicator.Values[0].GetValueAt(i), 9);
+	}
+
+	[Fact]
+	public void AtrAveragesTheTrueRangeOverAtMostPeriodBars()
+	{
+		// True ranges: 2, 2, 3, then 3 from the last bar's high to the close before it.
+		AssertPlot(Run("ATR", Bars("10,11,9,10,1", "10,12,10,11,1", "11,14,11,13,1", "15,16,15,15.5,1"), out _, "Period=3"), 2, 2, 7 / 3.0, 23 / 9.0);
+	}
+
+	[Fact]
+	public void EmaStartsAtTheCloseThenWeighsEachCloseTwoOverPeriodPlusOne()
+	{
+		AssertPlot(Run("EMA", Bars("10,10,10,10,1", "16,16,16,16,1", "13,13,13,13,1"), out _, "Period=5"), 10, 12, 37 / 3.0);
+	}
+
+	[Fact]
+	public void PeriodZeroIsRefusedAndNothingRuns()
+	{
+		var output = new StringWriter();
+		var refusal = Assert.Throws<ValidationException>(() => Chart.Run("ATR", new StringReader(Sample), output, "Period=0"));
+		Assert.Contains("Period", refusal.Message);
+		Assert.Equal("", output.ToString());
+	}
+}
