@@ -53,4 +53,20 @@ public class ChartTests
 		Assert.Contains("Period", refusal.Message);
 		Assert.Equal("", output.ToString());
 	}
+
+	[Fact]
+	public void DisparityIndexIsThePercentFromTheEmaOfTheSameBars()
+	{
+		Indicator ema = Run("EMA", Sample, out _, "Period=5"), disparity = Run("DisparityIndex", Sample, out _, "Period=5");
+		for (int i = 0; i < SampleBars.Length; i++)
+			Assert.Equal(100 * (SampleBars[i][3] - ema.Values[0].GetValueAt(i)) / SampleBars[i][3], disparity.Values[0].GetValueAt(i), 9);
+	}
+
+	[Fact]
+	public void DisparityIndexLeavesACloseOfZeroUnsetWhileItsEmaTakesItIn()
+	{
+		Indicator disparity = Run("DisparityIndex", Bars("10,10,10,10,1", "0,0,0,0,1", "16,16,16,16,1"), out string output, "Period=3");
+		Assert.Contains("09:32:00\tDisparityLine=-", output);
+		Assert.Equal(100 * (16 - 10.5) / 16, disparity.Values[0].GetValueAt(2), 9);
+	}
 }
