@@ -69,4 +69,23 @@ public class ChartTests
 		Assert.Contains("09:32:00\tDisparityLine=-", output);
 		Assert.Equal(100 * (16 - 10.5) / 16, disparity.Values[0].GetValueAt(2), 9);
 	}
+
+	[Fact]
+	public void VolPlotsTheVolumeOrTheCryptocurrencyAmount()
+	{
+		string bars = Bars("1,1,1,1,150000000", "1,1,1,1,7");
+		AssertPlot(Run("VOL", bars, out _), 150000000, 7);
+		AssertPlot(Run("VOL", bars, out _, "InstrumentType=Cryptocurrency"), 1.5, 0.00000007);
+	}
+
+	[Fact]
+	public void VolOnPriceChangeShowsAndLogsItsError()
+	{
+		Indicator vol = Run("VOL", Sample, out string output, "Calculate=OnPriceChange");
+		Drawing info = vol.Drawings["NinjaScriptInfo"];
+		Assert.Equal("BottomRight", info.Start);
+		Assert.StartsWith("VOL ", info.Text);
+		Assert.Contains("Log Error: " + info.Text, output);
+		AssertPlot(vol, SampleBars[0][4]);
+	}
 }
