@@ -88,4 +88,77 @@ public class ChartTests
 		Assert.Contains("Log Error: " + info.Text, output);
 		AssertPlot(vol, SampleBars[0][4]);
 	}
+
+	private static string[] Tags(Indicator indicator, string kind)
+	{
+		return indicator.Drawings.Values.Where(d => d.Kind.StartsWith(kind)).Select(d => d.Tag).ToArray();
+	}
+
+	[Fact]
+	public void BeldeLiaPlotsVolumeBarsColouredByThresholds()
+	{
+		Indicator beldeLia = Run("BeldeLia", Sample, out string output);
+		for (int i = 0; i < SampleBars.Length; i++)
+		{
+			double volume = SampleBars[i][4];
+			Assert.Equal(volume, beldeLia.Values[0].GetValueAt(i));
+			Assert.Equal(volume > 1000 ? "Red" : volume > 500 ? "Gold" : "RoyalBlue", beldeLia.PlotBrushes[0].GetValueAt(i).Name);
+		}
+		Assert.Contains("Line Hline=500 Gold\nLine zline=0 RoyalBlue\nLine HVline=1000 Red\n", output);
+		Assert.Equal("410 : VOLUME", beldeLia.Drawings["volis"].Text);
+	}
+
+	[Fact]
+	public void BeldeLiaMarksHighVolumeOnThePricePanel()
+	{
+		Indicator beldeLia = Run("BeldeLia", Sample, out _);
+		Assert.Equal(new[] { "HVM5", "HVM9", "HVM14", "HVM25", "HVM28", "HVM33", "HVM37" }, Tags(beldeLia, "Rectangle"));
+		Drawing box = beldeLia.Drawings["HVM5"];
+		Assert.Equal(new object[] { "bar 4 of series 0", "bar 6 of series 0", SampleBars[5][1], SampleBars[5][2], "Red", true },
+			new object[] { box.Start, box.End, box.StartY, box.EndY, box.AreaBrush.Name, box.OnPricePanel });
+		// Five lines for bars 5 to 28; bar 33 starts the count again and bar 37 draws HorizLine0 anew.
+		Assert.Equal(new[] { "HorizLine0", "HorizLine1", "HorizLine2", "HorizLine3", "HorizLine4" }, Tags(beldeLia, "Line"));
+		Drawing line = beldeLia.Drawings["HorizLine0"];
+		Assert.Equal(new object[] { "2026-01-05T10:08:00", "2026-01-08T10:08:00", (SampleBars[37][1] + SampleBars[37][2]) / 2, true },
+			new object[] { line.Start, line.End, line.StartY, line.OnPricePanel });
+		Assert.Empty(Tags(Run("BeldeLia", Sample, out _, "DisplayHighVolumeBox=false"), "Rectangle"));
+		Assert.Empty(Tags(Run("BeldeLia", Sample, out _, "DisplayHighVolumeLineCount=false"), "Line"));
+	}
+
+	[Fact]
+	public void BeldeLiaDrawsMovementAndArrowsFromTheDisparityOfTwoMinuteBars()
+	{
+		// DisparityIndex(25) of the 2-minute bars: 1.0838476592 on the bar closing 09:34, -4.3279399223 at 10:10.
+		Indicator beldeLia = Run("BeldeLia", Sample, out _);
+		Assert.Equal(10838.476591901 - 1000, beldeLia.Values[1].GetValueAt(3), 6);
+		Assert.Equal(-43279.399222581 + 1000, beldeLia.Values[1].GetValueAt(39), 6);
+		Assert.Equal(new[] { "Gray", "HotPink" }, new[] { beldeLia.PlotBrushes[1].GetValueAt(2).Name, beldeLia.PlotBrushes[1].GetValueAt(3).Name });
+		Assert.Equal(Enumerable.Range(1, 14).Select(i => "ArrowUp" + i).Concat(Enumerable.Range(15, 5).Select(i => "ArrowDown" + i)),
+			beldeLia.Drawings.Values.Where(d => d.Kind.StartsWith("Arrow")).Select(d => d.Kind + d.Tag));
+		Assert.Equal("bar 15 of series 1", beldeLia.Drawings["15"].Start);
+		Assert.False(beldeLia.Drawings["15"].OnPricePanel);
+		Assert.Empty(Tags(Run("BeldeLia", Sample, out _, "DisplayArrow=false"), "Arrow"));
+		Run("BeldeLia", Sample, out string output, "DisplayMovementLine=false");
+		Assert.Contains("09:34:00\tMyVolume=380 RoyalBlue\tMovement=-\n", output);
+	}
+
+	[Fact]
+	public void BeldeLiaShowsTheAtrOfItsTimeFrameInPriceAndTicks()
+	{
+		// ATR(4) of the sample's own 1-minute bars is 1.2608.
+		Drawing readout = Run("BeldeLia", Sample, out _, "TickSize=0.25").Drawings["ATRIS"];
+		Assert.Equal(new[] { "TopRight", "ATR: 1.26 / 5.04" }, new[] { readout.Start, readout.Text });
+	}
+
+	[Fact]
+	public void BeldeLiaSettingsChangeItsSeriesAndColours()
+	{
+		// 14 three-minute bars, arrows on bars 1 to 13; ATR(4) of the 2-minute bars is 1.8958.
+		Indicator beldeLia = Run("BeldeLia", Sample, out _, "TimeFrame=3", "TimeFrameATR=2", "pHighVolumeColorSerialize=DarkCyan");
+		Assert.Equal("13", Tags(beldeLia, "Arrow").Last());
+		Assert.Equal("ATR: 1.9 / 189.58", beldeLia.Drawings["ATRIS"].Text);
+		Assert.Equal(new[] { "DarkCyan", "DarkCyan", "DarkCyan" },
+			new[] { beldeLia.PlotBrushes[0].GetValueAt(5).Name, beldeLia.Drawings["HVM5"].AreaBrush.Name, beldeLia.Drawings["HorizLine1"].Brush.Name });
+		Assert.Equal("39", Tags(Run("BeldeLia", Sample, out _, "TimeFrame=0"), "Arrow").Last());
+	}
 }
