@@ -122,7 +122,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 			}
 			if (BarsInProgress == 1 && IsFirstTickOfBar)
 			{
-				double nDisparity = DisparityIndex(25)[0];
+				double nDisparity = DisparityIndex(BarsArray[1], 25)[0];
 					dDisparity = nDisparity * 10000; 
 				if (dDisparity >= 1000)
 					dPrintedDisparity = dDisparity - 1000;
@@ -150,8 +150,8 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 			
 			if (BarsInProgress == 2 && IsFirstTickOfBar)
 			{
-							decimal localATR = Convert.ToDecimal(Math.Round(ATR(4)[0],2));
-			decimal tickATR =  Convert.ToDecimal(Math.Round(ATR(4)[0]/TickSize,2));
+							decimal localATR = Convert.ToDecimal(Math.Round(ATR(BarsArray[2], 4)[0],2));
+			decimal tickATR =  Convert.ToDecimal(Math.Round(ATR(BarsArray[2], 4)[0]/TickSize,2));
 				Draw.TextFixed(this, "ATRIS", "ATR: "+(localATR).ToString() +" / "+(tickATR).ToString(), TextPosition.TopRight);
 			}
 		}

@@ -46,6 +46,7 @@ namespace NinjaTrader.NinjaScript.Indicators
 		public Series<double> Volume { get; }
 		public Series<DateTime> Time { get; }
 		public Series<double> Input { get; private set; }
+		public Series<double>[] BarsArray { get; private set; }
 
 		// Plots follow the primary series.
 		public List<Series<double>> Values { get; } = new List<Series<double>>();
@@ -60,6 +61,7 @@ namespace NinjaTrader.NinjaScript.Indicators
 		private List<Bar>[] barsArray;
 		private int[] currentBars;
 		private Indicator parent;
+		private int parentSeries;
 		private ISeries<double> source;
 		private readonly List<Indicator> children = new List<Indicator>();
 
@@ -70,7 +72,6 @@ namespace NinjaTrader.NinjaScript.Indicators
 			Close = new Series<double>(() => CurrentBar, i => Bars[i].Close);
 			Volume = new Series<double>(() => CurrentBar, i => Bars[i].Volume);
 			Time = new Series<DateTime>(() => CurrentBar, i => Bars[i].Time);
-			Input = Close;
 			SetState(State.SetDefaults);
 		}
 
@@ -81,7 +82,7 @@ namespace NinjaTrader.NinjaScript.Indicators
 			get
 			{
 				// An indicator made by another computes on demand up to its caller's current bar.
-				while (parent != null && currentBars[0] < parent.CurrentBar)
+				while (parent != null && currentBars[0] < parent.currentBars[parentSeries])
 				{
 					currentBars[0]++;
 					OnBarUpdate();
@@ -130,8 +131,8 @@ namespace NinjaTrader.NinjaScript.Indicators
 		internal void Run(List<Bar> primary)
 		{
 			SetState(State.Configure);
-			barsArray = new[] { primary }.Concat(minuteSeries.Select(minutes => ToMinutes(primary, minutes))).ToArray();
-			currentBars = barsArray.Select(bars => -1).ToArray();
+			SetBars(new[] { primary }.Concat(minuteSeries.Select(minutes => ToMinutes(primary, minutes))).ToArray());
+			Input = BarsArray[0];
 			SetState(State.Historical);
 			foreach (var bar in barsArray.SelectMany((bars, series) => bars.Select((b, index) => new { b.Time, series, index })).OrderBy(b => b.Time).ThenBy(b => b.series).ToList())
 			{
@@ -162,23 +163,31 @@ namespace NinjaTrader.NinjaScript.Indicators
 			return result;
 		}
 
+		// Each series of bars, its closes in BarsArray.
+		private void SetBars(params List<Bar>[] bars)
+		{
+			barsArray = bars;
+			currentBars = bars.Select(b => -1).ToArray();
+			BarsArray = bars.Select((b, series) => new Series<double>(() => currentBars[series], i => b[i].Close)).ToArray();
+		}
+
 		private void SetState(State state)
 		{
 			State = state;
 			OnStateChange();
 		}
 
-		// The instance for the same parameters and input on the series in progress, else a new one on them.
+		// The instance for the same parameters and input, else a new one on the input's bars: a series of BarsArray, else the primary.
 		private T CacheIndicator<T>(ISeries<double> input, Func<T, bool> sameParameters, Func<T> create) where T : Indicator
 		{
-			T indicator = children.OfType<T>().FirstOrDefault(c => c.source == input && c.barsArray[0] == Bars && sameParameters(c));
+			T indicator = children.OfType<T>().FirstOrDefault(c => c.source == input && sameParameters(c));
 			if (indicator == null)
 			{
 				indicator = create();
 				indicator.parent = this;
+				indicator.parentSeries = Math.Max(0, Array.IndexOf(BarsArray, input));
 				indicator.source = input;
-				indicator.barsArray = new[] { Bars };
-				indicator.currentBars = new[] { -1 };
+				indicator.SetBars(barsArray[indicator.parentSeries]);
 				indicator.Instrument = Instrument;
 				indicator.Output = Output;
 				indicator.Input = new Series<double>(() => indicator.CurrentBar, input.GetValueAt);

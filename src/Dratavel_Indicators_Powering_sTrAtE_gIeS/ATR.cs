@@ -63,7 +63,12 @@ namespace NinjaTrader.NinjaScript.Indicators
 	{
 		public ATR ATR(int period)
 		{
-			return CacheIndicator(Input, i => i.Period == period, () => new ATR(){ Period = period });
+			return ATR(Input, period);
+		}
+
+		public ATR ATR(ISeries<double> input, int period)
+		{
+			return CacheIndicator(input, i => i.Period == period, () => new ATR(){ Period = period });
 		}
 	}
 }

@@ -63,7 +63,12 @@ namespace NinjaTrader.NinjaScript.Indicators
 	{
 		public DisparityIndex DisparityIndex(int period)
 		{
-			return CacheIndicator(Input, i => i.Period == period, () => new DisparityIndex(){ Period = period });
+			return DisparityIndex(Input, period);
+		}
+
+		public DisparityIndex DisparityIndex(ISeries<double> input, int period)
+		{
+			return CacheIndicator(input, i => i.Period == period, () => new DisparityIndex(){ Period = period });
 		}
 	}
 }
