@@ -35,6 +35,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		private double		dDisparity;
 		private double		dPrintedDisparity;
 		private	int			nLineCount;
+		private	int			nLineBar = -1;
 
 		protected override void OnStateChange()
 		{
@@ -107,11 +108,11 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 						
 					if (DisplayHighVolumeLineCount == true)
 					{
-						if (nMaximumLines > nLineCount){	
-					Draw.Line(this, "HorizLine" + nLineCount, false, Time[0], (High[0]+Low[0])/2, Time[0].AddHours(72), (High[0]+Low[0])/2, pHighVolumeColor, DashStyleHelper.Solid, nVolumeLineSize);
-							nLineCount = nLineCount + 1;
-				} else
-						nLineCount = 0;
+						if (nLineBar != CurrentBar){	// one line a bar, redrawn on its later ticks
+							nLineBar = CurrentBar;
+							nLineCount = nMaximumLines > nLineCount ? nLineCount + 1 : 1;
+				}
+					Draw.Line(this, "HorizLine" + (nLineCount - 1), false, Time[0], (High[0]+Low[0])/2, Time[0].AddHours(72), (High[0]+Low[0])/2, pHighVolumeColor, DashStyleHelper.Solid, nVolumeLineSize);
 					}
 
 					

@@ -116,11 +116,12 @@ public class ChartTests
 		Drawing box = beldeLia.Drawings["HVM5"];
 		Assert.Equal(new object[] { "bar 4 of series 0", "bar 6 of series 0", SampleBars[5][1], SampleBars[5][2], "Red", true },
 			new object[] { box.Start, box.End, box.StartY, box.EndY, box.AreaBrush.Name, box.OnPricePanel });
-		// Five lines for bars 5 to 28; bar 33 starts the count again and bar 37 draws HorizLine0 anew.
+		// Five lines for bars 5 to 28; bar 33 starts the count again with HorizLine0 and bar 37 draws HorizLine1 anew.
 		Assert.Equal(new[] { "HorizLine0", "HorizLine1", "HorizLine2", "HorizLine3", "HorizLine4" }, Tags(beldeLia, "Line"));
-		Drawing line = beldeLia.Drawings["HorizLine0"];
+		Drawing line = beldeLia.Drawings["HorizLine1"];
 		Assert.Equal(new object[] { "2026-01-05T10:08:00", "2026-01-08T10:08:00", (SampleBars[37][1] + SampleBars[37][2]) / 2, true },
 			new object[] { line.Start, line.End, line.StartY, line.OnPricePanel });
+		Assert.Equal("2026-01-05T10:04:00", beldeLia.Drawings["HorizLine0"].Start);
 		Assert.Empty(Tags(Run("BeldeLia", Sample, out _, "DisplayHighVolumeBox=false"), "Rectangle"));
 		Assert.Empty(Tags(Run("BeldeLia", Sample, out _, "DisplayHighVolumeLineCount=false"), "Line"));
 	}
