@@ -123,8 +123,8 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 			}
 			if (BarsInProgress == 1 && IsFirstTickOfBar)
 			{
-				double nDisparity = DisparityIndex(BarsArray[1], 25)[0];
-					dDisparity = nDisparity * 10000; 
+				double disparity = DisparityIndex(BarsArray[1], 25)[0];
+					dDisparity = disparity * 10000; 
 				if (dDisparity >= 1000)
 					dPrintedDisparity = dDisparity - 1000;
 				else
@@ -133,10 +133,10 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				else	
 					dPrintedDisparity = 0;		
 				if(DisplayArrow == true){
-					if (nDisparity > 0.1)
+					if (disparity > 0.1)
 						Draw.ArrowUp(this, CurrentBar.ToString(), false, 0, 0, Brushes.Green);
 					else
-						if (nDisparity < -0.1)
+						if (disparity < -0.1)
 							Draw.ArrowDown(this, CurrentBar.ToString(), false, 0, 0, Brushes.Red);
 				}
 				if(DisplayMovementLine == true){
